@@ -49,7 +49,7 @@ public class ScrapyNewsTests
 
         Assert.Equal("", error);
         Assert.Equal(body, json);
-        Assert.Equal("?start=2026-12-14", await query);
+        Assert.Equal("?start=2026-12-14", await query.WaitAsync(TimeSpan.FromSeconds(10)));
         Assert.Equal(2, news.Count);
         Assert.Equal("CPI m/m", news[0].NewsName);
         Assert.Equal(new DateTime(2026, 12, 14, 13, 30, 0, DateTimeKind.Utc), news[0].ReleaseDate);
@@ -69,7 +69,7 @@ public class ScrapyNewsTests
 
         var news = new ScrapyNews().get_news_from_url(url, new DateTime(2026, 12, 14), out string json, out string error);
 
-        await query;
+        await query.WaitAsync(TimeSpan.FromSeconds(10));
         Assert.Null(news);
         Assert.NotEmpty(error);
     }
