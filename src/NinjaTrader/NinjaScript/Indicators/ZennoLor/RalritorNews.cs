@@ -88,10 +88,14 @@ namespace NinjaTrader.NinjaScript.Indicators.ZennoLor
         private string DefaultNewsSound;
         private int lastAlertBar;
         /// <summary>
-        /// Keyed by the hash of a LineData object and never cleared here, so each entry stops a
-        /// repeat sound or e-mail for that object.
+        /// Keyed by release time, news name and alert colour, and never cleared here, so each entry
+        /// stops a repeat sound or e-mail for that alert point of that release.
         /// </summary>
         private Dictionary<string, LineData> thisBarAlertd;
+        /// <summary>
+        /// The tag of every diamond drawn, so CheckAlerts can remove them all.
+        /// </summary>
+        private HashSet<string> diamondTags;
         private int alreadyAlertd;
         private int alreadyAlertdBar ;
 
@@ -99,6 +103,7 @@ namespace NinjaTrader.NinjaScript.Indicators.ZennoLor
         public RalritorNews()
         {
             thisBarAlertd = new Dictionary<string, LineData>();
+            diamondTags = new HashSet<string>();
 
             if (Environment.MachineName != "DEVBOX-01" && Environment.MachineName != "DEVBOX-02")
             {
@@ -309,14 +314,16 @@ namespace NinjaTrader.NinjaScript.Indicators.ZennoLor
 
         /// <summary>
         /// Draws one vertical line per release inside the current session, plus its label when
-        /// ShowNewsLabels is set. Runs on the render thread and uses only the stored newslist.
+        /// ShowNewsLabels is set. Runs on the render thread and reads the stored newslist once, so
+        /// a download that replaces it meanwhile does not change the list being drawn.
         /// </summary>
         protected override void OnRender(NinjaTrader.Gui.Chart.ChartControl chartControl, NinjaTrader.Gui.Chart.ChartScale chartScale)
         {
-            if (newslist == null)
+            List<NetworkFunctions.News> news = newslist;
+            if (news == null)
                 return;
 
-            newslist.ForEach(x =>
+            news.ForEach(x =>
             {   
                 DateTime newstime = RalritorFunctions.Ralritor.toLocalTime(x.ReleaseDate);
                 float xPixel = chartControl.GetXByTime(newstime);                 
@@ -360,10 +367,8 @@ namespace NinjaTrader.NinjaScript.Indicators.ZennoLor
 
                     // Session bounds are cut to whole minutes before the check, so a release
                     // exactly at the session start or end is not drawn.
-                    if (newstime.CompareTo(Bars.GetTime(1)) > 0)
+                    if (newstime.CompareTo(start_of_session) > 0)
                     {
-                        start_of_session = Bars.GetTime(1);
-
                         DateTime dtStart = new DateTime(start_of_session.Year, start_of_session.Month, start_of_session.Day, start_of_session.Hour, start_of_session.Minute, 0);
                         // end_of_session is set only on the first bar of a session. Until then it
                         // holds its default value, and no line passes this check.
@@ -404,9 +409,9 @@ namespace NinjaTrader.NinjaScript.Indicators.ZennoLor
 
             if (newslist != null)
             {
-                // Cleared before the request is made, so a failed download leaves no stale lines
-                // on the chart.
-                newslist.Clear();
+                // Replaced by an empty list before the request is made, so a failed download
+                // leaves no stale lines on the chart, and OnRender can go on through the old one.
+                newslist = new List<NetworkFunctions.News>();
             }
 
             log("Trying news");
@@ -519,7 +524,9 @@ namespace NinjaTrader.NinjaScript.Indicators.ZennoLor
 		/// </summary>
 		private void CheckAlerts()
 		{
-			RemoveDrawObject("dia_");
+			foreach (string tag in diamondTags)
+				RemoveDrawObject(tag);
+			diamondTags.Clear();
 			alreadyAlertd = 0;
 			alreadyAlertdBar = 0;
 			int startBar = Bars.GetBar(this.sessionIterator.ActualSessionBegin);
@@ -621,23 +628,26 @@ namespace NinjaTrader.NinjaScript.Indicators.ZennoLor
 		/// </summary>
 		private void Alert(bool allowAlerts, LineData alertInfo, int idx, string msg, int sign, SolidColorBrush brush)
 		{
+			// The same on every bar whose window holds the alert point: the colour tells the
+			// 15-minute alert from the 5-minute one.
+			string key = alertInfo.Tag + " " + msg + " " + brush.Color;
 			if (ShowDiamond)
 			{
                 // diamond at the start of the news line
                 DateTime dateTime = alertInfo.StartTime;
-                // The tag includes the bar index, so each bar keeps its own diamond. "dia_" is the
-                // prefix passed to RemoveDrawObject in CheckAlerts.
-                Draw.Diamond(this, "dia_" + idx.ToString() + alertInfo.GetHashCode().ToString(), false, dateTime, sign > 0 ? alertInfo.Price2 : alertInfo.Price1,  (System.Windows.Media.Brush) brush);
+                // The tag includes the bar index, so each bar keeps its own diamond. CheckAlerts
+                // removes every tag kept in diamondTags.
+                string tag = "dia_" + idx.ToString() + key;
+                diamondTags.Add(tag);
+                Draw.Diamond(this, tag, false, dateTime, sign > 0 ? alertInfo.Price2 : alertInfo.Price1,  (System.Windows.Media.Brush) brush);
             }
 
-			// The key is the reference hash of a LineData object. AlertNews builds a new object
-			// for every call, so this check only blocks repeats of that same object.
-			if (thisBarAlertd.ContainsKey(alertInfo.GetHashCode().ToString() ) || idx != CurrentBar)
+			if (thisBarAlertd.ContainsKey(key) || idx != CurrentBar)
 				return;
 
 			if (allowAlerts)
 			{
-				thisBarAlertd[alertInfo.GetHashCode().ToString()] = alertInfo;
+				thisBarAlertd[key] = alertInfo;
 				if (!string.IsNullOrEmpty(SoundFileName) && EnableAlerts)
 				{
                     // Sets a 60-second rearm time on the "OpeningAlert" id, which limits how often
