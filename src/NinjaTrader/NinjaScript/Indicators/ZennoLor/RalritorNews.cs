@@ -639,7 +639,7 @@ namespace NinjaTrader.NinjaScript.Indicators.ZennoLor
                 // removes every tag kept in diamondTags.
                 string tag = "dia_" + idx.ToString() + key;
                 diamondTags.Add(tag);
-                Draw.Diamond(this, tag, false, dateTime, sign > 0 ? alertInfo.Price2 : alertInfo.Price1,  (System.Windows.Media.Brush) brush);
+                Draw.Diamond(this, tag, false, dateTime, sign > 0 ? alertInfo.Price2 : alertInfo.Price1, brush);
             }
 
 			if (thisBarAlertd.ContainsKey(key) || idx != CurrentBar)
@@ -654,7 +654,7 @@ namespace NinjaTrader.NinjaScript.Indicators.ZennoLor
                     // this sound can play.
                     Alert("OpeningSoundAlert", Priority.High, "OpeningAlert",
 							SoundFileName,
-							Convert.ToInt32(60), Brushes.Gainsboro, Brushes.GreenYellow);
+							60, Brushes.Gainsboro, Brushes.GreenYellow);
 				}
 
 				if (!string.IsNullOrEmpty(EmailAlert) && EnableAlerts)
