@@ -39,8 +39,8 @@ namespace NinjaTrader.NinjaScript.Indicators.ZennoLor
 		private TimeSpan end3;
 
         private double txt_offset;
-        private double eclipse_offset;
-        private int circly_opacity;
+        private double ellipse_offset;
+        private int circle_opacity;
 
         private NinjaTrader.Data.SessionIterator sessionIterator;
 		internal int resetAlertAfterNoOfBars;
@@ -156,8 +156,8 @@ namespace NinjaTrader.NinjaScript.Indicators.ZennoLor
 				AddPlot(new Stroke(Brushes.Yellow, DashStyleHelper.Solid, 2), PlotStyle.Triangle, "Lower Impact News");
 
 		        txt_offset								    = 3;
-		        eclipse_offset							    = 2;
-		        circly_opacity							    = 80;
+		        ellipse_offset							    = 2;
+		        circle_opacity							    = 80;
 				resetAlertAfterNoOfBars                     = 10;
 				linesBarsBack                               = 2000;
 				loaded                                      = false;
@@ -284,12 +284,12 @@ namespace NinjaTrader.NinjaScript.Indicators.ZennoLor
 
             // The DirectX brushes, layout and font are created on every call and disposed once the
             // text is drawn, so nothing is held between frames.
-            var tb = selectedBgColor.ToDxBrush(RenderTarget);            
+            var backgroundBrush = selectedBgColor.ToDxBrush(RenderTarget);            
             {
-                var tr = selectedColor.ToDxBrush(RenderTarget);
+                var textBrush = selectedColor.ToDxBrush(RenderTarget);
                 {
-                    RenderTarget.DrawRectangle(r, tb);
-                    RenderTarget.FillRectangle(r, tb);
+                    RenderTarget.DrawRectangle(r, backgroundBrush);
+                    RenderTarget.FillRectangle(r, backgroundBrush);
                     
                     // Overwrites the entry of a label drawn before, so the overlap test always
                     // uses the latest position.
@@ -302,11 +302,11 @@ namespace NinjaTrader.NinjaScript.Indicators.ZennoLor
                         labels[text] = r;
                     }                    
                     
-                    RenderTarget.DrawTextLayout(point, layout, tr);
+                    RenderTarget.DrawTextLayout(point, layout, textBrush);
                     layout.Dispose();
                     chartFont.Dispose();
-                    tb.Dispose();
-                    tr.Dispose();
+                    backgroundBrush.Dispose();
+                    textBrush.Dispose();
                 }
             }
         }
@@ -417,9 +417,9 @@ namespace NinjaTrader.NinjaScript.Indicators.ZennoLor
             log("Trying news");
             string json;
             string error;
-            NetworkFunctions.ScrapyNews sa = new NetworkFunctions.ScrapyNews();
+            NetworkFunctions.ScrapyNews scraper = new NetworkFunctions.ScrapyNews();
 
-            newslist = sa.get_news_from_url(NewsUrl, dataseries_start_time, out json, out error);
+            newslist = scraper.get_news_from_url(NewsUrl, dataseries_start_time, out json, out error);
             log(error);
             if (newslist == null)
             {
@@ -549,7 +549,7 @@ namespace NinjaTrader.NinjaScript.Indicators.ZennoLor
 			}
         }
 
-		private void DrawAlertSignal(String name, Boolean makBarsHallow, int sign, double price, double pivPrice, int barNo)
+		private void DrawAlertSignal(String name, Boolean makeBarsHollow, int sign, double price, double pivPrice, int barNo)
 		{
 
 			if(Time[0] == new DateTime(2019, 12, 4, 8, 30, 0))
@@ -591,30 +591,30 @@ namespace NinjaTrader.NinjaScript.Indicators.ZennoLor
 
                     log("AlertNews msg: {0}  with allowAlerts set to: {1} ", msg, allowAlerts);
 
-                    LineData alertInfo1 = new LineData();
+                    LineData alertInfo = new LineData();
 
-                    alertInfo1.StartTime = newstime;
-                    alertInfo1.EndTime = newstime;
+                    alertInfo.StartTime = newstime;
+                    alertInfo.EndTime = newstime;
                     // The diamond is drawn 200 ticks above and 100 ticks below the close of the
                     // last bar. These prices come from Close[0], not from the checked bar.
-                    alertInfo1.Price1 = Close[0] + TickSize * 200.0;
-                    alertInfo1.Price2 = Close[0] - TickSize * 100.0;
-                    alertInfo1.Tag = newstime.ToString();
-                    alertInfo1.Color = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.BlueViolet);
+                    alertInfo.Price1 = Close[0] + TickSize * 200.0;
+                    alertInfo.Price2 = Close[0] - TickSize * 100.0;
+                    alertInfo.Tag = newstime.ToString();
+                    alertInfo.Color = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.BlueViolet);
 
-                    alertInfo1.Priority = x.Priority == "1" ? "High" : "Low";
+                    alertInfo.Priority = x.Priority == "1" ? "High" : "Low";
 
                     // Yellow is used for the 15-minute alert and red for the 5-minute alert. When
                     // both match on the same bar, nothing is sent.
                     if (sound1 && !sound2)
                     {
-                        Alert(allowAlerts, alertInfo1, idx, x.NewsName, 1, Brushes.Yellow);
+                        Alert(allowAlerts, alertInfo, idx, x.NewsName, 1, Brushes.Yellow);
                     }
                     else if (!sound1)
                     {
                         if (sound2)
                         {
-                            Alert(allowAlerts, alertInfo1, idx, x.NewsName, 1, Brushes.Red);
+                            Alert(allowAlerts, alertInfo, idx, x.NewsName, 1, Brushes.Red);
                         }
                     }
                 }
