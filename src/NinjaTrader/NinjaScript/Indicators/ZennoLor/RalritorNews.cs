@@ -285,30 +285,26 @@ namespace NinjaTrader.NinjaScript.Indicators.ZennoLor
             // The DirectX brushes, layout and font are created on every call and disposed once the
             // text is drawn, so nothing is held between frames.
             var backgroundBrush = selectedBgColor.ToDxBrush(RenderTarget);            
+            var textBrush = selectedColor.ToDxBrush(RenderTarget);
+            RenderTarget.DrawRectangle(r, backgroundBrush);
+            RenderTarget.FillRectangle(r, backgroundBrush);
+            
+            // Overwrites the entry of a label drawn before, so the overlap test always
+            // uses the latest position.
+            if (! labels.ContainsKey(text))
             {
-                var textBrush = selectedColor.ToDxBrush(RenderTarget);
-                {
-                    RenderTarget.DrawRectangle(r, backgroundBrush);
-                    RenderTarget.FillRectangle(r, backgroundBrush);
-                    
-                    // Overwrites the entry of a label drawn before, so the overlap test always
-                    // uses the latest position.
-                    if (! labels.ContainsKey(text))
-                    {
-                        labels.Add(text, r);
-                    }
-                    else
-                    {
-                        labels[text] = r;
-                    }                    
-                    
-                    RenderTarget.DrawTextLayout(point, layout, textBrush);
-                    layout.Dispose();
-                    chartFont.Dispose();
-                    backgroundBrush.Dispose();
-                    textBrush.Dispose();
-                }
+                labels.Add(text, r);
             }
+            else
+            {
+                labels[text] = r;
+            }                    
+            
+            RenderTarget.DrawTextLayout(point, layout, textBrush);
+            layout.Dispose();
+            chartFont.Dispose();
+            backgroundBrush.Dispose();
+            textBrush.Dispose();
         }
 
 
